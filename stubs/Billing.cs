@@ -59,23 +59,27 @@ namespace Welririx.Billing
 		public Result LoadByKey()
 		{
 			DataRow[] arrRows = ServerApplication.SelectRows("Account", "AccountKey", AccountKey);
-			if (arrRows.Length == 0)
-			{
-				return Result.NoDataFound(this);
-			}
-			DataRow drAccount = arrRows[0];
-			Number = Converter.CastToString(drAccount["Number"]);
-			Status = (AccountStatus)Enum.Parse(typeof(AccountStatus), Converter.CastToString(drAccount["Status"]));
-			Customer = Converter.CastToString(drAccount["Customer"]);
-			Occupant = Converter.CastToString(drAccount["Occupant"]);
-			OpenDate = drAccount["OpenDate"] as DateTime?;
-			CloseDate = drAccount["CloseDate"] as DateTime?;
-			MoveInDate = drAccount["MoveInDate"] as DateTime?;
-			MoveOutDate = drAccount["MoveOutDate"] as DateTime?;
-			Identity = new ContactIdentity { IdentityKey = Converter.CastToInt(drAccount["IdentityKey"]) };
+			return arrRows.Length == 0 ? Result.NoDataFound(this) : LoadFromRow(arrRows[0]);
+		}
+
+		/// <summary>
+		/// Reads the account, its identity, parcel and contacts from its row of the store.
+		/// </summary>
+		internal Result LoadFromRow(DataRow p_drAccount)
+		{
+			AccountKey = (int)p_drAccount["AccountKey"];
+			Number = Converter.CastToString(p_drAccount["Number"]);
+			Status = (AccountStatus)Enum.Parse(typeof(AccountStatus), Converter.CastToString(p_drAccount["Status"]));
+			Customer = Converter.CastToString(p_drAccount["Customer"]);
+			Occupant = Converter.CastToString(p_drAccount["Occupant"]);
+			OpenDate = p_drAccount["OpenDate"] as DateTime?;
+			CloseDate = p_drAccount["CloseDate"] as DateTime?;
+			MoveInDate = p_drAccount["MoveInDate"] as DateTime?;
+			MoveOutDate = p_drAccount["MoveOutDate"] as DateTime?;
+			Identity = new ContactIdentity { IdentityKey = Converter.CastToInt(p_drAccount["IdentityKey"]) };
 			Identity.LoadByKey();
-			Address = new Address { AddressKey = Converter.CastToInt(drAccount["AddressKey"]) };
-			Parcel = new Parcel { ParcelKey = Converter.CastToInt(drAccount["ParcelKey"]) };
+			Address = new Address { AddressKey = Converter.CastToInt(p_drAccount["AddressKey"]) };
+			Parcel = new Parcel { ParcelKey = Converter.CastToInt(p_drAccount["ParcelKey"]) };
 			Parcel.LoadByKey();
 			Contacts.Clear();
 			foreach (DataRow drContact in ServerApplication.SelectRows("AccountContact", "AccountKey", AccountKey))
@@ -152,8 +156,8 @@ namespace Welririx.Billing
 			{
 				if (Converter.CastToString(drAccount["Status"]) == AccountStatus.Active.ToString())
 				{
-					Account objAccount = new Account { AccountKey = (int)drAccount["AccountKey"] };
-					objAccount.LoadByKey();
+					Account objAccount = new Account();
+					objAccount.LoadFromRow(drAccount);
 					m_lstItems.Add(objAccount);
 				}
 			}

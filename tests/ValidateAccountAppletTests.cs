@@ -73,7 +73,7 @@ namespace Welririx.Billing.Tests
 		[Fact]
 		public void IdentityWithAccountsListsThemAndDisablesCreate()
 		{
-			Assert.Equal("Window \"Identity Account Search\" 700x150", Validate(6, "Owner", 0, 2));
+			Assert.Equal("Window \"Identity Account Search\" 700x150", Validate(6, "Owner", NullDefault.IntDefault, 2));
 			DataTable dtRows = OpenPage();
 			Assert.Equal(new[] { 106, 107 }, Keys(dtRows));
 			Assert.Equal("Gil Hart", dtRows.Rows[0]["gcCustomer"]);

@@ -207,7 +207,7 @@ namespace Welririx.Billing
                     resReturn += OpenModalWindow(PageUrl, 400, m_HEIGHT, "Property Account Search");
                 }
 
-				if (resReturn.IsSuccess && p_iKey != NullDefault.IntDefault)
+				if (resReturn.IsSuccess && (p_iKey != NullDefault.IntDefault || p_enAccountType.Equals(AccountSearchByType.Identity)))
 				{
 					SaveStateValue(m_SVIdentityKey, p_iIdentityKey);
 					SaveStateValue(m_SVCapacity, p_sCapacity);

@@ -229,7 +229,7 @@ namespace Welririx.Billing
 	
 			// Check the ActiveAccounts by identitykey
 			Welririx.Billing.IAccountCollection objAccount = Welririx.Core.ServerApplication.NewComponent("Welririx.Billing.AccountCollection", CurrentUser) as Welririx.Billing.IAccountCollection;
-			resReturn += objAccount.LoadActiveAccountsByKey(p_iIdentityKey, p_sCapacity, p_iKey, 2, ref arrActiveAccounts);
+			resReturn += objAccount.LoadActiveAccountsByKey(p_iIdentityKey, p_sCapacity, p_iKey, (int)AccountSearchByType.Identity, ref arrActiveAccounts);
 	
 			if (resReturn.IsSuccess)
 			{
@@ -266,7 +266,7 @@ namespace Welririx.Billing
 
 			IAccountCollection objAccount = (IAccountCollection)this.CompList.GetByID(m_ACCOUNTCOLLECTION);
 
-			resReturn += objAccount.LoadActiveAccountsByKey(p_iIdentityKey, p_sCapacity, p_iKey, 1, ref arrActiveAccounts);
+			resReturn += objAccount.LoadActiveAccountsByKey(p_iIdentityKey, p_sCapacity, p_iKey, (int)AccountSearchByType.Address, ref arrActiveAccounts);
 									
 			for(int i=0; i < arrActiveAccounts.Count; i++)
 			{
@@ -485,7 +485,7 @@ namespace Welririx.Billing
 		    }
 		    else
 		    {
-			    resReturn += new Result(this, 1, ResultSeverity.Error, "Unable to fetch accounts in LoadAccounts().");
+			    resReturn += new Result(this, ResultCodesApplet.FAILEDLoad, ResultSeverity.Error, "Unable to fetch accounts in LoadAccounts().");
 		    }
 
 		    return resReturn;

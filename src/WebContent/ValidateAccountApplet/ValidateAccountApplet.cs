@@ -270,13 +270,13 @@ namespace Welririx.Billing
 									
 			for(int i=0; i < arrActiveAccounts.Count; i++)
 			{
-				IAccount objAccount2 = Welririx.Core.ServerApplication.NewComponent("Welririx.Billing.Account", CurrentUser.UserInfo) as IAccount;
-				objAccount2.AccountKey = Welririx.Core.Converter.CastToInt(arrActiveAccounts[i]);
+				IAccount objAccountItem = Welririx.Core.ServerApplication.NewComponent("Welririx.Billing.Account", CurrentUser.UserInfo) as IAccount;
+				objAccountItem.AccountKey = Welririx.Core.Converter.CastToInt(arrActiveAccounts[i]);
 				Result resResult = Result.Success;
-				resResult += objAccount2.LoadByKey();
+				resResult += objAccountItem.LoadByKey();
 				if (resResult.IsSuccess && !resResult.IsNoDataFound)
 				{
-					resResult += objAccount.Add(objAccount2);
+					resResult += objAccount.Add(objAccountItem);
 				}
 	
 				resReturn += resResult;

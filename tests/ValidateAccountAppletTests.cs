@@ -8,7 +8,7 @@ using Xunit;
 namespace Welririx.Billing.Tests
 {
 	/// <summary>
-	/// The applet's jobs, as the host starts it, on the example's sample data.
+	/// What the applet does, as the host starts it, on the example's sample data.
 	/// </summary>
 	public class ValidateAccountAppletTests
 	{
